@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+using TalmeLix;
+
+namespace TalmeLix
+{
+    public class MenuManager
+    {
+        static MenuManager Self;
+
+        // Rendering variables
+        List<Menu> LoadedMenus;
+        List<GUIFrame> LoadedFrames;
+        SpriteBatch Sprites;
+        Texture2D MenuTex;
+        SpriteFont Font;
+        ContentManager Content;
+        int ViewportWidth;
+        int ViewportHeight;
+
+        private MenuManager()
+        {
+
+        }
+
+        public static MenuManager Get()
+        {
+            if (Self == null)
+                Self = new MenuManager();
+
+            return Self;
+        }
+
+        public void LoadContent(ContentManager content, GraphicsDevice device)
+        {
+            Content = content;
+            LoadedMenus = new List<Menu>();
+            LoadedFrames = new List<GUIFrame>();
+            Sprites = new SpriteBatch(device);
+            Font = content.Load<SpriteFont>("Menu\\Lindsey12Font");
+            MenuTex = content.Load<Texture2D>("Menu\\BlueMenu");
+            ViewportWidth = device.Viewport.Width;
+            ViewportHeight = device.Viewport.Height;
+        }
+
+        public void LoadMenus(string filename)
+        {
+            XmlTextReader reader = new XmlTextReader(filename);
+            reader.XmlResolver = null;
+            Menu menu = null;
+            MenuItem item = null;
+            while (reader.Read())
+            {
+                if (reader.NodeType == XmlNodeType.Element)
+                {
+                    if (reader.Name == "Menu")
+                    {
+                        if (menu != null)
+                            menu.AutoSize();
+                        menu = new Menu();
+                        Rectangle Rect = new Rectangle();
+                        SpriteFont Font = this.Font;
+                        Texture2D Border = MenuTex;
+
+                        while (reader.MoveToNextAttribute())
+                        {
+                            if (reader.Name == "X")
+                            {
+                                if (reader.Value == "Center")
+                                {
+                                    Rect.X = -2;
+                                }
+                                else
+                                {
+                                    Rect.X = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Y")
+                            {
+                                if (reader.Value == "Center")
+                                {
+                                    Rect.Y = -2;
+                                }
+                                else
+                                {
+                                    Rect.Y = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Width")
+                            {
+                                if (reader.Value == "Auto")
+                                {
+                                    Rect.Width = -1;
+                                }
+                                else
+                                {
+                                    Rect.Width = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Height")
+                            {
+                                if (reader.Value == "Auto")
+                                {
+                                    Rect.Height = -1;
+                                }
+                                else
+                                {
+                                    Rect.Height = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Font")
+                            {
+                                Font = Content.Load<SpriteFont>(reader.Value);
+                            }
+                            else if (reader.Name == "Border")
+                            {
+                                Border = Content.Load<Texture2D>(reader.Value);
+                            }
+                            else if (reader.Name == "DefaultAction")
+                            {
+                                menu.DefaultAction = reader.Value;
+                            }
+                            else if (reader.Name == "Name")
+                            {
+                                menu.Name = reader.Value;
+                            }
+                        }
+
+                        menu.Initialize(Sprites, Border, Font, Rect);
+                        LoadedMenus.Add(menu);
+                    }
+                    else if (reader.Name == "Item")
+                    {
+                        string text = "Default";
+                        string action = "";
+                        string data = "";
+                        string description = "";
+                        string lockStr = "";
+                        int x = -1;
+                        int y = -1;
+                        int selectX = -2;
+                        int selectY = -2;
+                        while (reader.MoveToNextAttribute())
+                        {
+                            if (reader.Name == "Text")
+                            {
+                                text = reader.Value;
+                            }
+                            else if (reader.Name == "Action")
+                            {
+                                action = reader.Value;
+                            }
+                            else if (reader.Name == "Data")
+                            {
+                                data = reader.Value;
+                            }
+                            if (reader.Name == "X")
+                            {
+                                if (reader.Value == "Center")
+                                {
+                                    x = -2;
+                                }
+                                else
+                                {
+                                    x = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Y")
+                            {
+                                if (reader.Value == "Center")
+                                {
+                                    y = -2;
+                                }
+                                else
+                                {
+                                    y = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Select")
+                            {
+                                if (reader.Value == "None")
+                                {
+                                    selectX = -1;
+                                    selectY = -1;
+                                }
+                                else
+                                {
+                                    int pos = reader.Value.IndexOf(',');
+
+                                    if (pos >= 1)
+                                    {
+                                        selectX = Convert.ToInt32(reader.Value.Substring(0, pos));
+                                        selectY = Convert.ToInt32(reader.Value.Substring(pos + 1));
+                                    }
+                                    else
+                                        selectY = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Description")
+                            {
+                                description = reader.Value;
+                            }
+                            else if (reader.Name == "Lock")
+                            {
+                                lockStr = reader.Value;
+                            }
+                        }
+                        item = new MenuItem(text, action, data, description, lockStr, x, y, selectX, selectY);
+                        menu.AddItem(item);
+                    }
+                    else if (reader.Name == "ActionElement" && menu != null)
+                    {
+                        while (reader.MoveToNextAttribute())
+                        {
+                            if (reader.Name == "Action")
+                            {
+                                item.Actions.Add(reader.Value);
+                            }
+                            if (reader.Name == "Data")
+                            {
+                                item.Datas.Add(reader.Value);
+                            }
+                        }
+                    }
+                    else if (reader.Name == "Frame")
+                    {
+                        GUIFrame frame = new GUIFrame();
+                        Rectangle rect = new Rectangle();
+                        SpriteFont font = Font;
+                        Texture2D border = MenuTex;
+                        while (reader.MoveToNextAttribute())
+                        {
+                            if (reader.Name == "X")
+                            {
+                                rect.X = Convert.ToInt32(reader.Value);
+                            }
+                            else if (reader.Name == "Y")
+                            {
+                                rect.Y = Convert.ToInt32(reader.Value);
+                            }
+                            else if (reader.Name == "Width")
+                            {
+                                rect.Width = Convert.ToInt32(reader.Value);
+                            }
+                            else if (reader.Name == "Height")
+                            {
+                                rect.Height = Convert.ToInt32(reader.Value);
+                            }
+                            else if (reader.Name == "Name")
+                            {
+                                frame.Name = reader.Value;
+                            }
+                            else if (reader.Name == "Text")
+                            {
+                                frame.DisplayText = reader.Value;
+                            }
+                            else if (reader.Name == "Font")
+                            {
+                                font = Content.Load<SpriteFont>(reader.Value);
+                            }
+                            else if (reader.Name == "Border")
+                            {
+                                border = Content.Load<Texture2D>(reader.Value);
+                            }
+                            frame.Initialize(Sprites, border, font, rect);
+                            LoadedFrames.Add(frame);
+                        }
+                    }
+                    else if (reader.Name == "Image")
+                    {
+                        int x = 0;
+                        int y = 0;
+                        string path = "";
+                        Texture2D texture = null;
+                        while (reader.MoveToNextAttribute())
+                        {
+                            if (reader.Name == "X")
+                            {
+                                if (reader.Value == "Center")
+                                {
+                                    x = -2;
+                                }
+                                else
+                                {
+                                    x = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Y")
+                            {
+                                if (reader.Value == "Center")
+                                {
+                                    y = -2;
+                                }
+                                else
+                                {
+                                    y = Convert.ToInt32(reader.Value);
+                                }
+                            }
+                            else if (reader.Name == "Asset")
+                            {
+                                path = reader.Value;
+                                texture = Content.Load<Texture2D>(reader.Value);
+                            }
+                        }
+                        ImageItem image = new ImageItem(texture, path, x, y);
+                        menu.AddItem(image);
+                    }
+                }
+            }
+            if (menu != null)
+                menu.AutoSize();
+        }
+
+        public Menu GetMenu(string name)
+        {
+            foreach (Menu m in LoadedMenus)
+            {
+                if (m.Name == name)
+                    return m;
+            }
+            return null;
+        }
+
+        public GUIFrame GetFrame(string name)
+        {
+            foreach (GUIFrame f in LoadedFrames)
+            {
+                if (f.Name == name)
+                    return f;
+            }
+            return null;
+        }
+    }
+}
