@@ -1,0 +1,10 @@
+namespace SynoNex
+{
+    static class Program
+    {
+        static void Main(string[] args)
+        {
+            new BuilderGame().Run();
+        }
+    }
+}
