@@ -8,6 +8,8 @@ namespace TalmeLix
     {
         static private ResourceCollector Self;
         private Dictionary<string, Texture2D> TexData;
+        private ContentManager Content;
+        private GraphicsDevice Device;
 
         public static ResourceCollector Get()
         {
@@ -20,22 +22,36 @@ namespace TalmeLix
 
         private ResourceCollector()
         {
-            
+            TexData = new Dictionary<string, Texture2D>();
+        }
+
+        public void LoadContent(ContentManager content, GraphicsDevice device)
+        {
+            Content = content;
+            Device = device;
         }
 
         public Texture2D GetTexture(string contentName)
         {
-            return null;
+            if (!IsTextureLoaded(contentName))
+            {
+                TexData[contentName] = Content.Load<Texture2D>(contentName);
+            }
+            return TexData[contentName];
         }
 
         public Texture2D GetTextureFromFile(string filename)
         {
-            return null;
+            if (!IsTextureLoaded(filename))
+            {
+                TexData[filename] = Utilities.BitmapToTex2D(filename, Device);
+            }
+            return TexData[filename];
         }
 
         public bool IsTextureLoaded(string resourceName)
         {
-            return false;
+            return TexData.ContainsKey(resourceName);
         }
     }
 }

@@ -140,6 +140,7 @@ namespace SynoNex
         public void LoadContent()
         {
             MenuManager.Get().LoadContent(BuilderGame.Cont, BuilderGame.Graphics.GraphicsDevice);
+            ResourceCollector.Get().LoadContent(BuilderGame.Cont, BuilderGame.Graphics.GraphicsDevice);
             MenuManager.Get().LoadMenus("Content\\Menu\\MainMenu.xml");
             Notepad = MenuManager.Get().GetMenu("Notepad");
             WorkerFrame = MenuManager.Get().GetFrame("WorkerFrame");
@@ -614,6 +615,7 @@ namespace SynoNex
                 }
                 else if (action == "Save")
                 {
+                    DataCollector.Get().SaveData();
                 }
                 else if (action == "Quit")
                 {
