@@ -31,6 +31,14 @@ namespace SynoNex.Tests
             return screen.ToString();
         }
 
+        // A project of the company's, made once the game has set its parameters.
+        public static T Project<T>(string name) where T : DHIProject, new()
+        {
+            T project = new T { Name = name };
+            DHICompany.Get().ProjectList.Add(project);
+            return project;
+        }
+
         // The keys that choose a menu's item n, counted from 0.
         public static string Pick(int n)
         {
