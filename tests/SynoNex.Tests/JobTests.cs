@@ -246,6 +246,12 @@ namespace SynoNex.Tests
             DataCollector.Get().SetValue("SoundEnabled", true);
             Assert.True(DataCollector.Get().LoadData());
             Assert.False(DataCollector.Get().GetBool("SoundEnabled"));
+
+            // A corrupt file gives the defaults at the next start, and Save can replace it.
+            File.WriteAllText(savegame, "<SaveableData><BoolData>");
+            Assert.Contains("Choices: ", Play.Screens(Play.Run("Enter", Play.Pick(7), Play.Pick(2))).Last());
+            Assert.True(DataCollector.Get().LoadData());
+            Assert.True(DataCollector.Get().GetBool("SoundEnabled"));
             File.Delete(savegame);
         }
 

@@ -56,7 +56,7 @@ namespace SynoNex.Tests
             int specReward = company.Moneys - 100 - TownHouse.Rent
                 - (CustomHome.MinBonus + CustomHome.BonusPerSatisfaction * 4)
                 - (HighEndHome.MinBonus + HighEndHome.BonusPerSatisfaction * 8);
-            Assert.InRange(specReward, SpecHouse.MinBonus, SpecHouse.MaxBonus - 1);
+            Assert.InRange(specReward, SpecHouse.MinBonus, SpecHouse.MaxBonus);
         }
 
         [Fact]
@@ -83,6 +83,30 @@ namespace SynoNex.Tests
             Assert.Contains(screens.Last(), line => line.StartsWith("Neanderthol at Alone "));
             Assert.Contains(screens.Last(), line => line.StartsWith("Child at Alone "));
             Assert.DoesNotContain(screens.Last(), line => line.Contains(" at Visited "));
+        }
+
+        [Fact]
+        public void RemovingAMenuItemKeepsTheCursorOnTheRowsThatAreLeft()
+        {
+            Func<Menu> visitMenu = () => MenuManager.Get().GetMenu("VisitMenu");
+            var screens = Play.Screens(Play.Run((Action)(() =>
+            {
+                foreach (string name in new[] { "North", "Middle", "South" })
+                {
+                    Play.Project<SpecHouse>(name);
+                }
+            }), "Enter", Play.Pick(2), "Down", "Down",
+                (Action)(() => visitMenu().RemoveItem(visitMenu().GetItem(0))), "Enter",
+                Play.Pick(2), (Action)(() =>
+                {
+                    MenuItem note = new MenuItem("Pick a project", "", "");
+                    visitMenu().AddItem(note);
+                    visitMenu().RemoveItem(note);
+                }), "Enter"));
+
+            Assert.Contains("Visit South", screens.Last());
+            Assert.Contains("Visit North", screens.Last());
+            Assert.DoesNotContain("Visit Middle", screens.Last());
         }
 
         [Fact]

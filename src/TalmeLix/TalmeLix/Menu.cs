@@ -591,6 +591,11 @@ namespace TalmeLix
         {
             int itemPos = item.SelectY;
             Items.Remove(item);
+            //An item that isn't selectable, or shares its row, frees no row
+            if (itemPos < 0 || Items.Exists(i => i.SelectY == itemPos))
+            {
+                return;
+            }
             //Update everything below
             foreach (MenuItem i in Items)
             {
@@ -601,9 +606,9 @@ namespace TalmeLix
             }
             //Update the max positions and current cursor positions
             CursorMaxY--; 
-            if (CursorMaxY != 0)
+            if (CursorMaxY > 0)
             {
-                CursorPosY %= CursorMaxY;
+                CursorPosY = Math.Min(CursorPosY, CursorMaxY);
             }
             else
             {
