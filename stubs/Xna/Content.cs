@@ -97,11 +97,6 @@ namespace Microsoft.Xna.Framework.Audio
         {
             return new Cue(name);
         }
-
-        public void PlayCue(string name)
-        {
-            GetCue(name).Play();
-        }
     }
 
     // A cue is printed when it plays, and stays playing until it is stopped.
@@ -125,6 +120,8 @@ namespace Microsoft.Xna.Framework.Audio
         {
             IsStopped = true;
         }
+
+        public void Dispose() { }
     }
 }
 

@@ -58,6 +58,10 @@ namespace TalmeLix
         /// The current cue
         /// </summary>
         Cue CurrentMusicCue;
+        /// <summary>
+        /// The sound effect cues that were played, by name, so that they can be stopped
+        /// </summary>
+        Dictionary<string, Cue> SoundCues;
 
         /// <summary>
         /// The random number generator
@@ -78,6 +82,7 @@ namespace TalmeLix
             MusicSounds = new SoundBank(Engine, "Content\\Audio\\Music Bank.xsb");
             Songs = new List<SongData>();
             RandomSongs = new List<RandomSongData>();
+            SoundCues = new Dictionary<string, Cue>();
             Randomizer = new Random();
         }
 
@@ -177,14 +182,21 @@ namespace TalmeLix
         {
             if (DataCollector.Get().GetBool("SoundEnabled"))
             {
-                Sounds.PlayCue(sound);
+                Cue cue = Sounds.GetCue(sound);
+                cue.Play();
+                SoundCues[sound] = cue;
             }
         }
 
         public void StopSound(string sound)
         {
-            Cue cue = Sounds.GetCue(sound);
-            cue.Stop(AudioStopOptions.AsAuthored);
+            Cue cue;
+            if (SoundCues.TryGetValue(sound, out cue))
+            {
+                cue.Stop(AudioStopOptions.AsAuthored);
+                cue.Dispose();
+                SoundCues.Remove(sound);
+            }
         }
 
         public void PlayMusic(string songName)
@@ -215,6 +227,7 @@ namespace TalmeLix
             {
                 if (data.Name == songName)
                 {
+                    StopMusic();
                     RandomSong = data;
                 }
             }
@@ -296,6 +309,7 @@ namespace TalmeLix
                     }
                 }
             }
+            reader.Close();
         }
     }
 }
