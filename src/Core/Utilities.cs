@@ -69,6 +69,7 @@ namespace TalmeLix
             }
             Texture2D tex2d = new Texture2D(device, newFile.Width, newFile.Height);
             tex2d.SetData<Color>(colors);
+            newFile.Dispose();
             return tex2d;
         }     
 

@@ -601,7 +601,7 @@ namespace SynoNex
                     {
                         EventQueue.Add(new DHIEvent("You have gone bankrupt"));
                     }
-                    else if (Moneys > VictoryMoneys)
+                    else if (Moneys >= VictoryMoneys)
                     {
                         EventQueue.Add(new DHIEvent("You have earned enough [M] to retire"));
                     }

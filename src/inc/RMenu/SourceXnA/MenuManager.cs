@@ -269,9 +269,9 @@ namespace TalmeLix
                             {
                                 border = Content.Load<Texture2D>(reader.Value);
                             }
-                            frame.Initialize(Sprites, border, font, rect);
-                            LoadedFrames.Add(frame);
                         }
+                        frame.Initialize(Sprites, border, font, rect);
+                        LoadedFrames.Add(frame);
                     }
                     else if (reader.Name == "Image")
                     {
@@ -316,6 +316,7 @@ namespace TalmeLix
             }
             if (menu != null)
                 menu.AutoSize();
+            reader.Close();
         }
 
         public Menu GetMenu(string name)

@@ -271,7 +271,7 @@ namespace SynoNex
 		// get the moneys a project will bestow upon completion
 		public int GetMoneys()
 		{
-			return BuilderGame.Rand.Next(MinBonus, MaxBonus);
+			return BuilderGame.Rand.Next(MinBonus, MaxBonus + 1);
 		}
 	}
 	
