@@ -159,23 +159,17 @@ namespace TalmeLix
                 return false;
             }
 
-            FileStream fileStream = null;
             try
             {
-                fileStream = File.Open(path, FileMode.Open, FileAccess.Read);
-                XmlSerializer serializer = new XmlSerializer(typeof(SaveableData));
-                Data = (SaveableData)serializer.Deserialize(fileStream);
+                using (FileStream fileStream = File.Open(path, FileMode.Open, FileAccess.Read))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(SaveableData));
+                    Data = (SaveableData)serializer.Deserialize(fileStream);
+                }
             }
             catch
             {
                 return false;
-            }
-            finally
-            {
-                if (fileStream != null)
-                {
-                    fileStream.Close();
-                }
             }
             return true;
         }
