@@ -60,11 +60,11 @@ namespace SynoNex
             CursorX %= WorkerManager.GetWorkerSlotsWide(CursorY);
 
             bool A, B, X, Y;
-            bool Up, Down, Left, Right;
+            bool Start, Back, LB, RB;
             Utilities.CheckButtons(0, out A, out B, out X, out Y, ref PreviousState);
-            Utilities.CheckExtraButtons(0, out Up, out Down, out Left, out Right, ref PreviousState);
+            Utilities.CheckExtraButtons(0, out Start, out Back, out LB, out RB, ref PreviousState);
 
-            if (A || Up)
+            if (A || Start)
             {
                 if (FireMode)
                 {
@@ -81,7 +81,7 @@ namespace SynoNex
                 SoundManager.Get().PlaySound("doubleblip");
             }
 
-            if (B || Down)
+            if (B || Back)
             {
                 if (this.HeldWorker != null)
                 {

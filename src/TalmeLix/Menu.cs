@@ -673,11 +673,11 @@ namespace TalmeLix
                 }
 
                 bool bdown, adown, ydown, xdown;
-                bool bold, aold, yold, xold;
-                bold = aold = yold = xold = false;
+                bool back, start, rightBumper, leftBumper;
+                back = start = rightBumper = leftBumper = false;
                 Utilities.CheckButtons(0, out adown, out bdown, out xdown, out ydown, ref PrevState);
-                Utilities.CheckExtraButtons(0, out aold, out bold, out xold, out yold, ref PrevState);
-                if (adown || aold) //trying to choose menu item
+                Utilities.CheckExtraButtons(0, out start, out back, out leftBumper, out rightBumper, ref PrevState);
+                if (adown || start) //trying to choose menu item
                 {
                     foreach (MenuItem item in Items)
                     {
@@ -703,7 +703,7 @@ namespace TalmeLix
                         }
                     }
                 }
-                else if (bdown || bold) //trying to go back
+                else if (bdown || back) //trying to go back
                 {
                     SoundManager.Get().PlaySound("error2");
                     PrevState.Reset();
@@ -754,12 +754,12 @@ namespace TalmeLix
                         if ((currentItem.SelectX == CursorPosX || currentItem.SelectY == CursorPosY) && currentItem.Description != "" && AutoDescription)
                         {
                             DrawMenuBackground(DescriptionRect, menuColor);
-                            Vector2 bottomRightCorner = LineOffset;
-                            bottomRightCorner.X += DescriptionRect.Left;
-                            bottomRightCorner.Y += DescriptionRect.Top;
-                            bottomRightCorner.X = (int)bottomRightCorner.X;
-                            bottomRightCorner.Y = (int)bottomRightCorner.Y;
-                            Sprites.DrawString(Font, currentItem.Description, bottomRightCorner, selectTextColor);
+                            Vector2 descriptionPos = LineOffset;
+                            descriptionPos.X += DescriptionRect.Left;
+                            descriptionPos.Y += DescriptionRect.Top;
+                            descriptionPos.X = (int)descriptionPos.X;
+                            descriptionPos.Y = (int)descriptionPos.Y;
+                            Sprites.DrawString(Font, currentItem.Description, descriptionPos, selectTextColor);
                         }
                     }
                     else
