@@ -505,12 +505,12 @@ namespace SynoNex
                 if (tex != null)
                 {
                     string substr = text.Substring(0, n);
-                    Vector2 pd = this.SmallFont.MeasureString(substr);
+                    Vector2 tokenPos = this.SmallFont.MeasureString(substr);
 
-                    pd.X = (int)(pos.X + pd.X);
-                    pd.Y = (int)(pos.Y + (pd.Y - tex.Height) / 2);
+                    tokenPos.X = (int)(pos.X + tokenPos.X);
+                    tokenPos.Y = (int)(pos.Y + (tokenPos.Y - tex.Height) / 2);
 
-                    BuilderGame.Batch.Draw(tex, pd, Color.White);
+                    BuilderGame.Batch.Draw(tex, tokenPos, Color.White);
                 }
 
                 n = text.IndexOf('[');
@@ -530,7 +530,7 @@ namespace SynoNex
             for (int i = 0; i < item.Actions.Count; i++)
             {
                 string action = item.Actions[i];
-                string ks = item.Datas[i];
+                string data = item.Datas[i];
 
                 if (action == "ManageAction")
                 {
@@ -577,8 +577,8 @@ namespace SynoNex
                     // --- Action/moves
                     foreach (DHIAction act in ActionQueue)
                     {
-                        bool remove;
-                        act.Execute(out remove);
+                        bool takeFocus;
+                        act.Execute(out takeFocus);
                     }
                     ActionQueue.Clear();
 
@@ -694,11 +694,11 @@ namespace SynoNex
                 }
                 else if (action == "QueueAction")
                 {
-                    int index = ks.IndexOf(':');
-                    string str1 = ks.Substring(0, index);
-                    string str2 = ks.Substring(index + 1);
+                    int index = data.IndexOf(':');
+                    string actionType = data.Substring(0, index);
+                    string actionData = data.Substring(index + 1);
 
-                    DHIAction act = DHIAction.GetAction(str1, str2);
+                    DHIAction act = DHIAction.GetAction(actionType, actionData);
                     if (act != null)
                     {
                         if (ActionPoints >= act.TimeCost && Moneys >= act.MoneyCost)
@@ -711,12 +711,12 @@ namespace SynoNex
                 }
                 else if (action == "ChangeState")
                 {
-                    State = (States)Convert.ToInt32(ks);
+                    State = (States)Convert.ToInt32(data);
                 }
                 else if (action == "NewMenu" || action == "SubMenu")
                 {
                     State = States.STATE_SUBMENU;
-                    CurrentMenu = MenuManager.Get().GetMenu(ks);
+                    CurrentMenu = MenuManager.Get().GetMenu(data);
                 }
                 else if (action == "Break")
                 {
@@ -725,25 +725,25 @@ namespace SynoNex
                 }
                 else if (action == "SetInt")
                 {
-                    int idx = ks.IndexOf(':');
-                    string key = ks.Substring(0, idx);
-                    int val = Convert.ToInt32(ks.Substring(idx + 1));
+                    int idx = data.IndexOf(':');
+                    string key = data.Substring(0, idx);
+                    int val = Convert.ToInt32(data.Substring(idx + 1));
                     
                     DataCollector.Get().SetValue(key, val);
                 }
                 else if (action == "SetBool")
                 {
-                    int idx = ks.IndexOf(':');
-                    string key = ks.Substring(0, idx);
-                    bool val = Convert.ToBoolean(ks.Substring(idx + 1));
+                    int idx = data.IndexOf(':');
+                    string key = data.Substring(0, idx);
+                    bool val = Convert.ToBoolean(data.Substring(idx + 1));
 
                     DataCollector.Get().SetValue(key, val);
                 }
                 else if (action == "SetString")
                 {
-                    int idx = ks.IndexOf(':');
-                    string key = ks.Substring(0, idx);
-                    string val = ks.Substring(idx + 1);
+                    int idx = data.IndexOf(':');
+                    string key = data.Substring(0, idx);
+                    string val = data.Substring(idx + 1);
 
                     DataCollector.Get().SetValue(key, val);
                 }
