@@ -65,9 +65,9 @@ namespace TalmeLix
                         if (menu != null)
                             menu.AutoSize();
                         menu = new Menu();
-                        Rectangle Rect = new Rectangle();
-                        SpriteFont Font = this.Font;
-                        Texture2D Border = MenuTex;
+                        Rectangle rect = new Rectangle();
+                        SpriteFont font = Font;
+                        Texture2D border = MenuTex;
 
                         while (reader.MoveToNextAttribute())
                         {
@@ -75,53 +75,53 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    Rect.X = -2;
+                                    rect.X = -2;
                                 }
                                 else
                                 {
-                                    Rect.X = Convert.ToInt32(reader.Value);
+                                    rect.X = Convert.ToInt32(reader.Value);
                                 }
                             }
                             else if (reader.Name == "Y")
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    Rect.Y = -2;
+                                    rect.Y = -2;
                                 }
                                 else
                                 {
-                                    Rect.Y = Convert.ToInt32(reader.Value);
+                                    rect.Y = Convert.ToInt32(reader.Value);
                                 }
                             }
                             else if (reader.Name == "Width")
                             {
                                 if (reader.Value == "Auto")
                                 {
-                                    Rect.Width = -1;
+                                    rect.Width = -1;
                                 }
                                 else
                                 {
-                                    Rect.Width = Convert.ToInt32(reader.Value);
+                                    rect.Width = Convert.ToInt32(reader.Value);
                                 }
                             }
                             else if (reader.Name == "Height")
                             {
                                 if (reader.Value == "Auto")
                                 {
-                                    Rect.Height = -1;
+                                    rect.Height = -1;
                                 }
                                 else
                                 {
-                                    Rect.Height = Convert.ToInt32(reader.Value);
+                                    rect.Height = Convert.ToInt32(reader.Value);
                                 }
                             }
                             else if (reader.Name == "Font")
                             {
-                                Font = Content.Load<SpriteFont>(reader.Value);
+                                font = Content.Load<SpriteFont>(reader.Value);
                             }
                             else if (reader.Name == "Border")
                             {
-                                Border = Content.Load<Texture2D>(reader.Value);
+                                border = Content.Load<Texture2D>(reader.Value);
                             }
                             else if (reader.Name == "DefaultAction")
                             {
@@ -133,7 +133,7 @@ namespace TalmeLix
                             }
                         }
 
-                        menu.Initialize(Sprites, Border, Font, Rect);
+                        menu.Initialize(Sprites, border, font, rect);
                         LoadedMenus.Add(menu);
                     }
                     else if (reader.Name == "Item")

@@ -52,24 +52,24 @@ namespace TalmeLix
 
         static public Texture2D BitmapToTex2D(string fileName, GraphicsDevice device)
         {
-            System.Drawing.Bitmap newFile = new System.Drawing.Bitmap(fileName, true);
-            Color[] colors = new Color[newFile.Height * newFile.Width];
+            System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(fileName, true);
+            Color[] colors = new Color[bitmap.Height * bitmap.Width];
 
-            for (int irow = 0; irow < newFile.Height; irow++)
+            for (int row = 0; row < bitmap.Height; row++)
             {
-                for (int jcolumn = 0; jcolumn < newFile.Width; jcolumn++)
+                for (int column = 0; column < bitmap.Width; column++)
                 {
-                    System.Drawing.Color AxisColum = newFile.GetPixel(jcolumn, irow);
-                    colors[irow * newFile.Width + jcolumn].PackedValue =
-                                                    ((uint)(AxisColum.R * 0x10000))
-                                                        + ((uint)(AxisColum.G * 0x100))
-                                                        + ((uint)(AxisColum.B))
-                                                        + ((uint)(AxisColum.A * 0x1000000));
+                    System.Drawing.Color pixel = bitmap.GetPixel(column, row);
+                    colors[row * bitmap.Width + column].PackedValue =
+                                                    ((uint)(pixel.R * 0x10000))
+                                                        + ((uint)(pixel.G * 0x100))
+                                                        + ((uint)(pixel.B))
+                                                        + ((uint)(pixel.A * 0x1000000));
                 }
             }
-            Texture2D tex2d = new Texture2D(device, newFile.Width, newFile.Height);
+            Texture2D tex2d = new Texture2D(device, bitmap.Width, bitmap.Height);
             tex2d.SetData<Color>(colors);
-            newFile.Dispose();
+            bitmap.Dispose();
             return tex2d;
         }     
 
