@@ -631,7 +631,7 @@ namespace SynoNex
                         DHIProject proj = ProjectList[k];
 
                         MenuItem titem = new MenuItem("Visit " + proj.Name, "QueueAction", "VisitAction:" + k.ToString());
-                        titem.SelectY = -2;
+                        titem.SelectY = MenuItem.LARGEST_SIZE;
                         titem.Actions.Add("Break");
                         titem.Datas.Add("");
                         titem.Description = "Add [W] +1 to a job and keep\nNeanderthols from making mistakes";
@@ -642,13 +642,13 @@ namespace SynoNex
                     if (ProjectList.Count == 0)
                     {
                         MenuItem titem = new MenuItem("Start a project first", "Break", "");
-                        titem.SelectY = -2;
+                        titem.SelectY = MenuItem.LARGEST_SIZE;
                         menu.AddItem(titem);
                     }
 
                     Rectangle r = menu.Rect;
-                    r.Width = -1;
-                    r.Height = -1;
+                    r.Width = MenuItem.AUTOSIZE;
+                    r.Height = MenuItem.AUTOSIZE;
                     menu.Rect = r;
 
                     menu.AutoSize();
@@ -668,7 +668,7 @@ namespace SynoNex
                             MenuItem titem = new MenuItem("Talk to " + proj.Name + " homeowner",
                                 "QueueAction", "TalkAction:" + k.ToString());
 
-                            titem.SelectY = -2;
+                            titem.SelectY = MenuItem.LARGEST_SIZE;
                             titem.Actions.Add("Break");
                             titem.Datas.Add("");
                             titem.Description = "Add [S] +2 to a job and keep\nthe homeowner from complaining";
@@ -681,13 +681,13 @@ namespace SynoNex
                     if (count == 0)
                     {
                         MenuItem titem = new MenuItem("No homeowners yet", "Break", "");
-                        titem.SelectY = -2;
+                        titem.SelectY = MenuItem.LARGEST_SIZE;
                         menu.AddItem(titem);
                     }
 
                     Rectangle r = menu.Rect;
-                    r.Width = -1;
-                    r.Height = -1;
+                    r.Width = MenuItem.AUTOSIZE;
+                    r.Height = MenuItem.AUTOSIZE;
                     menu.Rect = r;
 
                     menu.AutoSize();

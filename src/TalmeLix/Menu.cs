@@ -485,11 +485,11 @@ namespace TalmeLix
                 }
             }
 
-            if (MenuRect.Width == -1)
+            if (MenuRect.Width == MenuItem.AUTOSIZE)
             {
                 MenuRect.Width = maxX - minX + ((int)LineOffset.X * 2);
             }
-            if (MenuRect.Height == -1)
+            if (MenuRect.Height == MenuItem.AUTOSIZE)
             {
                 MenuRect.Height = maxY - minY + ((int)LineOffset.Y * 2);
             }

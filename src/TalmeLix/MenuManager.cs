@@ -75,7 +75,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    rect.X = -2;
+                                    rect.X = MenuItem.LARGEST_SIZE;
                                 }
                                 else
                                 {
@@ -86,7 +86,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    rect.Y = -2;
+                                    rect.Y = MenuItem.LARGEST_SIZE;
                                 }
                                 else
                                 {
@@ -97,7 +97,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Auto")
                                 {
-                                    rect.Width = -1;
+                                    rect.Width = MenuItem.AUTOSIZE;
                                 }
                                 else
                                 {
@@ -108,7 +108,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Auto")
                                 {
-                                    rect.Height = -1;
+                                    rect.Height = MenuItem.AUTOSIZE;
                                 }
                                 else
                                 {
@@ -143,10 +143,10 @@ namespace TalmeLix
                         string data = "";
                         string description = "";
                         string lockStr = "";
-                        int x = -1;
-                        int y = -1;
-                        int selectX = -2;
-                        int selectY = -2;
+                        int x = MenuItem.AUTOSIZE;
+                        int y = MenuItem.AUTOSIZE;
+                        int selectX = MenuItem.LARGEST_SIZE;
+                        int selectY = MenuItem.LARGEST_SIZE;
                         while (reader.MoveToNextAttribute())
                         {
                             if (reader.Name == "Text")
@@ -165,7 +165,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    x = -2;
+                                    x = MenuItem.LARGEST_SIZE;
                                 }
                                 else
                                 {
@@ -176,7 +176,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    y = -2;
+                                    y = MenuItem.LARGEST_SIZE;
                                 }
                                 else
                                 {
@@ -187,8 +187,8 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "None")
                                 {
-                                    selectX = -1;
-                                    selectY = -1;
+                                    selectX = MenuItem.AUTOSIZE;
+                                    selectY = MenuItem.AUTOSIZE;
                                 }
                                 else
                                 {
@@ -285,7 +285,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    x = -2;
+                                    x = MenuItem.LARGEST_SIZE;
                                 }
                                 else
                                 {
@@ -296,7 +296,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    y = -2;
+                                    y = MenuItem.LARGEST_SIZE;
                                 }
                                 else
                                 {
