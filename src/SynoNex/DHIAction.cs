@@ -157,7 +157,7 @@ namespace SynoNex
 			takeFocus = false;
 			
 			// get the project
-			if (DHICompany.Get().ProjectList.Count >= 8)
+			if (DHICompany.Get().ProjectList.Count >= DHICompany.MaxProjects)
 			{
 				DHICompany.Get().EventQueue.Add(new DHIEvent("Couldn't start new project: only 8 projects at once"));
 				return false;
@@ -211,7 +211,7 @@ namespace SynoNex
 				return false;
 			}
 
-			DHICompany.Get().ProjectList[ProjectIndex].Satisfaction = Math.Max(0, Math.Min(10, DHICompany.Get().ProjectList[ProjectIndex].Satisfaction + SatisfactionBonus));
+			DHICompany.Get().ProjectList[ProjectIndex].Satisfaction = Math.Max(0, Math.Min(DHIProject.MaxSatisfaction, DHICompany.Get().ProjectList[ProjectIndex].Satisfaction + SatisfactionBonus));
 			DHICompany.Get().ProjectList[ProjectIndex].Talked = true;
 
 			return true;

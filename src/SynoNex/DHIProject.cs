@@ -118,7 +118,7 @@ namespace SynoNex
 			BuilderGame.Batch.End();    		
     		    		
 			// draw the worker slots    		
-    		for (int i = 0; i < 3; i++)
+    		for (int i = 0; i < DHICompany.WorkersPerProject; i++)
     		{
     			if (i < WorkerList.Count)
     			{
@@ -237,7 +237,7 @@ namespace SynoNex
 		{
 			StartingCost = Cost;
 			WorkRequired = Work;
-			Satisfaction = 10;
+			Satisfaction = MaxSatisfaction;
 			Type = "Spec House";
 		}
 
@@ -287,7 +287,7 @@ namespace SynoNex
 		{
 			StartingCost = Cost;
 			WorkRequired = Work;
-			Satisfaction = 10;
+			Satisfaction = MaxSatisfaction;
 			Type = "Town House";
 		}
 
