@@ -25,8 +25,7 @@ namespace SynoNex
 		    {
 		        if (type.IsClass && type.FullName.EndsWith("." + action))
 		        {  
-		        	object o = Activator.CreateInstance(type);
-		        	DHIAction act = (DHIAction)o;
+		        	DHIAction act = (DHIAction)Activator.CreateInstance(type);
 		        	if (act != null)
 		        	{
 		        		act.SetData(data);

@@ -20,8 +20,7 @@ namespace SynoNex
 		    {
 		        if (type.IsClass && type.FullName.EndsWith("." + projectType))
 		        {  
-		        	object o = Activator.CreateInstance(type);
-		        	DHIProject proj = (DHIProject)o;
+		        	DHIProject proj = (DHIProject)Activator.CreateInstance(type);
 		        	
                     if (proj != null)
                     {
@@ -34,7 +33,7 @@ namespace SynoNex
 
                         int prefix = Rand.Next() % GameParameters.ProjectPrefix.Count;
                         int suffix = Rand.Next() % GameParameters.ProjectSuffix.Count;
-                        proj.Name = GameParameters.ProjectPrefix[prefix] + GameParameters.ProjectSuffix[suffix]; ;
+                        proj.Name = GameParameters.ProjectPrefix[prefix] + GameParameters.ProjectSuffix[suffix];
                     }
 
 		        	return proj;    	

@@ -21,9 +21,7 @@ namespace SynoNex
             {
                 if (t.IsClass && t.FullName.EndsWith("." + workerType))
                 {
-                    object o = Activator.CreateInstance(t);
-                    DHIWorker worker = (DHIWorker)o;
-                    return worker;
+                    return (DHIWorker)Activator.CreateInstance(t);
                 }
             }
             return null;

@@ -81,7 +81,7 @@ namespace TalmeLix
         {
             try
             {
-                return (string)Data.StringData[name];
+                return Data.StringData[name];
             }
             catch (KeyNotFoundException)
             {

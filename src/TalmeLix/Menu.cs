@@ -281,7 +281,7 @@ namespace TalmeLix
                     text = text.Substring(DarkString.Length);
                     destColor = Color.Gray;
                 }
-                DestPos.Y = (int)(MenuRect.Y + LineOffset.Y) + LineSize.Y * (int)x;
+                DestPos.Y = (int)(MenuRect.Y + LineOffset.Y) + LineSize.Y * x;
                 Sprites.DrawString(Font, text, DestPos, destColor);
             }
             Sprites.End();
