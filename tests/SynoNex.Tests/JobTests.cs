@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SynoNex.Tests
 {
-    // One test for each of the game's jobs (shared/JOBS.md), keys in, screen and state out.
+    // One test for each of the game's jobs, keys in, screen and state out.
     public class JobTests
     {
         readonly DHICompany company = DHICompany.Get();
